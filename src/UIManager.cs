@@ -1,0 +1,8 @@
+using LanvaVex;
+using UnityEngine;
+using DG.Tweening;
+
+public class UIManager : MonoBehaviour
+{
+
+}
