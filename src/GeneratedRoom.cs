@@ -44,6 +44,7 @@ public class GeneratedRoom : MonoBehaviour
             f_position.x = f.position[0];
             f_position.y = -f.position[1];
             f_instance.transform.position = transform.position + (Vector3)f_position + placemente_offset;
+            FurniManager.FM.AgregarFurni(furrii, this);
 
 
 

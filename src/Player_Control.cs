@@ -58,6 +58,7 @@ public class Player_Control : MonoBehaviour
         if(other.CompareTag("FurniBloque"))
         {
             agarrando = true;
+            FurniManager.FM.Agarrar(other.GetComponent<GeneratedFurni>(), transform);
         }
     }
 }
