@@ -41,8 +41,9 @@ public class GeneratedRoom : MonoBehaviour
 
             GeneratedFurni furrii = f_instance.AddComponent<GeneratedFurni>();
             furrii.furni = f.furniture;
-            f_position.x = f.position[0];
-            f_position.y = -f.position[1];
+            furrii.Rotar(f.furniture.rotation);
+            f_position.x = f.position[1];
+            f_position.y = -f.position[0];
             f_instance.transform.position = transform.position + (Vector3)f_position + placemente_offset;
             FurniManager.FM.AgregarFurni(furrii, this);
 

@@ -24,6 +24,7 @@ public class Player_Control : MonoBehaviour
     {
         move.x = Input.GetAxis("Horizontal");
         move.y = Input.GetAxis("Vertical");
+        if (!GameManager.GM.IsInGameState()) move = Vector3.zero;
 
         if (Input.GetKey(KeyCode.Space)) 
         {
