@@ -5,6 +5,7 @@ using System.Linq;
 using System.Reflection;
 using System.Text;
 using System.Threading;
+using UnityEditor;
 using UnityEngine;
 using Object = UnityEngine.Object;
 
@@ -29,6 +30,8 @@ public static class Program
                     case ConsoleKey.DownArrow: case ConsoleKey.S: (horizontal, vertical, resto) = (0, -1, .125f); break;
                     case ConsoleKey.Spacebar: Input.SetKey(KeyCode.Space, espacio = !espacio); break;
                     case ConsoleKey.Enter: Input.SetKey(KeyCode.Return, true); break;
+                    case ConsoleKey.C: Inspeccionar(Object.FindObjectsOfType<UiCorrectScreenScript>()[0]); break;
+                    case ConsoleKey.F: Inspeccionar(Object.FindObjectsOfType<UiFailScreenScript>()[0]); break;
                 }
             }
             if ((resto -= .02f) < 0) horizontal = vertical = 0; // una pulsacion mueve cerca de una baldosa
@@ -43,6 +46,14 @@ public static class Program
     public static void Iniciar()
     {
         PlayerLoop.Boot(Escena);
+    }
+
+    // El inspector del editor: abre el del objeto y hace clic en TestFlow.
+    public static void Inspeccionar(MonoBehaviour objetivo)
+    {
+        GUILayout.click = "TestFlow";
+        Editor.CreateEditor(objetivo).OnInspectorGUI();
+        GUILayout.click = null;
     }
 
     static void Escena()

@@ -152,4 +152,16 @@ public class JuegoTests
         par[0].transform.position += new Vector3(0, par[0].transform.position.y > 0 ? -1 : 1, 0);
         Assert.False(FurniManager.FM.CompararResultados());
     }
+
+    [Fact]
+    public void J5_TestFlowDesdeElInspectorHaceElFlujoDeLaPantalla()
+    {
+        Empezar(7);
+        var pantalla = Object.FindObjectsOfType<UiFailScreenScript>().Single();
+        Program.Inspeccionar(pantalla);
+        Jugar(1);
+        Assert.Contains("FALLASTE", Program.Vista());
+        Jugar(1.5f);
+        Assert.Contains("done!", Debug.console);
+    }
 }
