@@ -42,6 +42,7 @@ public class FurniSpawner : MonoBehaviour
 
         int garanteedDoor = availablePos[indexRandom][1, 0];
         availablePos[indexRandom][1, 1] = 1;
+        posibleRooms--;
 
         bool[] doors = GenerateExtraDoors(garanteedDoor);
 
@@ -66,36 +67,36 @@ public class FurniSpawner : MonoBehaviour
                         {
                             posibleRooms++;
                             availablePos.Add(new int[2, 2] { { actualCoord[0], actualCoord[1] + 1 }, { 2, 0 } });
-                            emptyTiles[0, 2] = false;
-                            emptyTiles[0, 3] = false;
                         }
+                        emptyTiles[0, 2] = false;
+                        emptyTiles[0, 3] = false;
                         break;
                     case 1:
                         if (CheckIfTileIsUsed(new int[2, 2] { { actualCoord[0] + 1, actualCoord[1]}, { 3, 0 } }))
                         {
                             posibleRooms++;
                             availablePos.Add(new int[2, 2] { { actualCoord[0] + 1, actualCoord[1] }, { 3, 0 } });
-                            emptyTiles[2, 5] = false;
-                            emptyTiles[3, 5] = false;
                         }
+                        emptyTiles[2, 5] = false;
+                        emptyTiles[3, 5] = false;
                         break;
                     case 2:
                         if (CheckIfTileIsUsed(new int[2, 2] { { actualCoord[0], actualCoord[1] - 1 }, { 0, 0 } }))
                         {
                             posibleRooms++;
                             availablePos.Add(new int[2, 2] { { actualCoord[0], actualCoord[1] - 1 }, { 0, 0 } });
-                            emptyTiles[5, 2] = false;
-                            emptyTiles[5, 3] = false;
                         }
+                        emptyTiles[5, 2] = false;
+                        emptyTiles[5, 3] = false;
                         break;
                     case 3:
                         if (CheckIfTileIsUsed(new int[2, 2] { { actualCoord[0] - 1, actualCoord[1] }, { 1, 0 } }))
                         {
                             posibleRooms++;
                             availablePos.Add(new int[2, 2] { { actualCoord[0] - 1, actualCoord[1] }, { 1, 0 } });
-                            emptyTiles[2, 0] = false;
-                            emptyTiles[3, 0] = false;
                         }
+                        emptyTiles[2, 0] = false;
+                        emptyTiles[3, 0] = false;
                         break;
                     default:
                         break;
@@ -123,7 +124,7 @@ public class FurniSpawner : MonoBehaviour
     {
         for (int i = 0; i < availablePos.Count; i++)
         {
-            if (availablePos[i][0,0] == pos[0, 0] && availablePos[i][0,1] == pos[0,1] && availablePos[i][1,1] == 1)
+            if (availablePos[i][0,0] == pos[0, 0] && availablePos[i][0,1] == pos[0,1])
             {
                 return false;
             }

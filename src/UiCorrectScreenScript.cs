@@ -30,12 +30,12 @@ public class UiCorrectScreenScript : SisyphusUiBehavior
 
         DOTween.To( () =>  canvasGroup.alpha , (x) => canvasGroup.alpha = x , 1 , fadeDuration);//fading
 
-        panel.transform.DOLocalMoveY(panel.transform.position.y - movementDistance, fadeDuration).From().OnComplete(() => //mover de posiciones
+        panel.transform.DOLocalMoveY(panel.transform.localPosition.y - movementDistance, fadeDuration).From().OnComplete(() => //mover de posiciones
         {
             WaitAnd(stayDuration, () =>
             {
                 DOTween.To(() => canvasGroup.alpha, (x) => canvasGroup.alpha = x, 0, fadeDuration);//fading
-                panel.transform.DOLocalMoveY(panel.transform.position.y + movementDistance, fadeDuration).OnComplete(() =>
+                panel.transform.DOLocalMoveY(panel.transform.localPosition.y + movementDistance, fadeDuration).OnComplete(() =>
                 {
                     panel.transform.position = (Vector3)startingPosition;
               

@@ -37,24 +37,24 @@ public class UiFailScreenScript : SisyphusUiBehavior
         pictureBoxes.ForEach(p =>
         {
            
-            p.transform.DOLocalMoveY(p.transform.position.y - movementDistance, fadeDuration).From().OnComplete(() => //mover de posiciones
+            p.transform.DOLocalMoveY(p.transform.localPosition.y - movementDistance, fadeDuration).From().OnComplete(() => //mover de posiciones
             {
                 WaitAnd(stayDuration, () =>
                 {
                     DOTween.To(() => canvasGroup.alpha, (x) => canvasGroup.alpha = x, 0, fadeDuration);//fading
-                    p.transform.DOLocalMoveY(p.transform.position.y + movementDistance, fadeDuration);
+                    p.transform.DOLocalMoveY(p.transform.localPosition.y + movementDistance, fadeDuration);
                    
                 });
             });
         });
 
 
-        textBox.transform.DOLocalMoveY(textBox.transform.position.y + movementDistance, fadeDuration).From().OnComplete(() => //mover de posiciones
+        textBox.transform.DOLocalMoveY(textBox.transform.localPosition.y + movementDistance, fadeDuration).From().OnComplete(() => //mover de posiciones
         {
             WaitAnd(stayDuration, () =>
             {
                 DOTween.To(() => canvasGroup.alpha, (x) => canvasGroup.alpha = x, 0, fadeDuration);//fading
-                textBox.transform.DOLocalMoveY(textBox.transform.position.y - movementDistance, fadeDuration).OnComplete(() =>
+                textBox.transform.DOLocalMoveY(textBox.transform.localPosition.y - movementDistance, fadeDuration).OnComplete(() =>
                 {
                     textBox.transform.position = new Vector2 (textBox.transform.position.x, textBoxStartingY);
                     foreach (KeyValuePair<Vector2, Transform> entry in objectsToStartingPoint)

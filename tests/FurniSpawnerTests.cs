@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
@@ -24,16 +25,21 @@ public class FurniSpawnerTests
     }
 
     [Fact]
-    public void RoomsAreLaidAlongTheWallsWithoutOverlapsAndTheFirstKeepsItsFourDoorsFree()
+    public void RoomsAreLaidAlongTheWallsWithoutOverlapsEachInItsOwnCellWithItsDoorsFree()
     {
-        Random.InitState(7);
+        Random.InitState(746);
         PlayerLoop.Boot(() => new GameObject().AddComponent<FurniSpawner>());
         PlayerLoop.Frame(.02f);
         var spawner = Object.FindObjectsOfType<FurniSpawner>()[0];
 
-        for (int r = 0; r < 6; r++)
+        var celdas = new HashSet<(int, int)>();
+        var puertas = new[] { (0, 2), (0, 3), (2, 5), (3, 5), (5, 2), (5, 3), (2, 0), (3, 0) };
+        for (int r = 0; r < 9; r++)
         {
-            FurniRoom room = spawner.GenerateRoom();
+            var generar = Task.Run(spawner.GenerateRoom);
+            Assert.True(generar.Wait(5000)); // siempre queda una celda por abrir
+            FurniRoom room = generar.Result;
+            Assert.True(celdas.Add((room.Coordinate[0], room.Coordinate[1])));
             var ocupadas = new HashSet<(int, int)>();
             int score = 0;
             foreach (var item in room.Items)
@@ -47,9 +53,8 @@ public class FurniSpawnerTests
                 score += item.furniture.score;
             }
             Assert.True(score >= 8);
-            if (r > 0) continue;
-            Assert.Equal(new[] { true, true, true, true }, room.Doors);
-            Assert.DoesNotContain(ocupadas, baldosa => new[] { (0, 2), (0, 3), (2, 5), (3, 5), (5, 2), (5, 3), (2, 0), (3, 0) }.Contains(baldosa));
+            Assert.DoesNotContain(ocupadas, baldosa => Enumerable.Range(0, 8).Any(p => room.Doors[p / 2] && puertas[p] == baldosa));
+            if (r == 0) Assert.Equal(new[] { true, true, true, true }, room.Doors);
         }
     }
 }

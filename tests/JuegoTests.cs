@@ -153,15 +153,20 @@ public class JuegoTests
         Assert.False(FurniManager.FM.CompararResultados());
     }
 
-    [Fact]
-    public void J5_TestFlowDesdeElInspectorHaceElFlujoDeLaPantalla()
+    [Theory, InlineData("CORRECTO"), InlineData("FALLASTE")]
+    public void J5_TestFlowDesdeElInspectorHaceElFlujoDeLaPantalla(string nombre)
     {
         Empezar(7);
-        var pantalla = Object.FindObjectsOfType<UiFailScreenScript>().Single();
+        var pantalla = Object.FindObjectsOfType<SisyphusUiBehavior>().Single(p => p.gameObject.name == nombre);
+        pantalla.transform.position = new Vector3(0, 5, 0); // el padre corrido: lo local no es lo del mundo
+        var cajas = Object.FindObjectsOfType<Transform>().Where(t => t.parent == pantalla.transform).ToDictionary(t => t, t => t.localPosition.y);
         Program.Inspeccionar(pantalla);
-        Jugar(1);
-        Assert.Contains("FALLASTE", Program.Vista());
-        Jugar(1.5f);
+        for (int frame = 1; frame <= 125; frame++)
+        {
+            PlayerLoop.Frame(.02f);
+            Assert.All(cajas, caja => Assert.InRange(caja.Key.localPosition.y - caja.Value, -1.01f, 1.01f));
+            if (frame == 50) Assert.Contains(nombre, Program.Vista());
+        }
         Assert.Contains("done!", Debug.console);
     }
 }
