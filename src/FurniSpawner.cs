@@ -63,7 +63,7 @@ public class FurniSpawner : MonoBehaviour
                 switch (i)
                 {
                     case 0:
-                        if (CheckIfTileIsUsed(new int[2, 2] { { actualCoord[0], actualCoord[1] + 1 }, { 2, 0 } }))
+                        if (CheckIfTileIsFree(new int[2, 2] { { actualCoord[0], actualCoord[1] + 1 }, { 2, 0 } }))
                         {
                             posibleRooms++;
                             availablePos.Add(new int[2, 2] { { actualCoord[0], actualCoord[1] + 1 }, { 2, 0 } });
@@ -72,7 +72,7 @@ public class FurniSpawner : MonoBehaviour
                         emptyTiles[0, 3] = false;
                         break;
                     case 1:
-                        if (CheckIfTileIsUsed(new int[2, 2] { { actualCoord[0] + 1, actualCoord[1]}, { 3, 0 } }))
+                        if (CheckIfTileIsFree(new int[2, 2] { { actualCoord[0] + 1, actualCoord[1]}, { 3, 0 } }))
                         {
                             posibleRooms++;
                             availablePos.Add(new int[2, 2] { { actualCoord[0] + 1, actualCoord[1] }, { 3, 0 } });
@@ -81,7 +81,7 @@ public class FurniSpawner : MonoBehaviour
                         emptyTiles[3, 5] = false;
                         break;
                     case 2:
-                        if (CheckIfTileIsUsed(new int[2, 2] { { actualCoord[0], actualCoord[1] - 1 }, { 0, 0 } }))
+                        if (CheckIfTileIsFree(new int[2, 2] { { actualCoord[0], actualCoord[1] - 1 }, { 0, 0 } }))
                         {
                             posibleRooms++;
                             availablePos.Add(new int[2, 2] { { actualCoord[0], actualCoord[1] - 1 }, { 0, 0 } });
@@ -90,7 +90,7 @@ public class FurniSpawner : MonoBehaviour
                         emptyTiles[5, 3] = false;
                         break;
                     case 3:
-                        if (CheckIfTileIsUsed(new int[2, 2] { { actualCoord[0] - 1, actualCoord[1] }, { 1, 0 } }))
+                        if (CheckIfTileIsFree(new int[2, 2] { { actualCoord[0] - 1, actualCoord[1] }, { 1, 0 } }))
                         {
                             posibleRooms++;
                             availablePos.Add(new int[2, 2] { { actualCoord[0] - 1, actualCoord[1] }, { 1, 0 } });
@@ -120,7 +120,7 @@ public class FurniSpawner : MonoBehaviour
         return new FurniRoom(actualCoord, items, doors);
     }
 
-    bool CheckIfTileIsUsed(int[,] pos)
+    bool CheckIfTileIsFree(int[,] pos)
     {
         for (int i = 0; i < availablePos.Count; i++)
         {
