@@ -104,8 +104,6 @@ public class FurniSpawner : MonoBehaviour
             }
         }
 
-        List<Furniture> inj = new List<Furniture>();
-        
         while (score < scoreLimit)
         {
             indexRandom = Random.Range(0, furnitures.Count);
