@@ -23,8 +23,7 @@ public class GeneratedRoom : MonoBehaviour
 
     public void SetPosition(Vector3 refPos, int[] coord, float room_size)//seteo de lugar de spawn
     {
-        Vector3 placement2 = new Vector3(coord[0] * room_size, coord[1] * room_size, 0);
-        transform.position = refPos + placement2;
+        transform.position = refPos + new Vector3(coord[0] * room_size, coord[1] * room_size, 0);
 
         Camera_Control.CC.AddPosition(transform.position);
     }
@@ -34,8 +33,7 @@ public class GeneratedRoom : MonoBehaviour
         Vector2 f_position = new Vector2();
         foreach(var f in furnis)//envia el furni a la posicion de instanciacion
         {
-            int p = f.furniture.indiceEnLaLista;
-            GameObject f_creable = ListaFurnituresPrefs.Lista.DevolverTipoACrear(p);
+            GameObject f_creable = ListaFurnituresPrefs.Lista.DevolverTipoACrear(f.furniture.indiceEnLaLista);
 
             var f_instance = Instantiate(f_creable);
 
