@@ -37,13 +37,13 @@ public class GeneratedRoom : MonoBehaviour
 
             var f_instance = Instantiate(f_creable);
 
-            GeneratedFurni furrii = f_instance.AddComponent<GeneratedFurni>();
-            furrii.furni = f.furniture;
-            furrii.Rotar(f.furniture.rotation);
+            GeneratedFurni generated_furni = f_instance.AddComponent<GeneratedFurni>();
+            generated_furni.furni = f.furniture;
+            generated_furni.Rotar(f.furniture.rotation);
             f_position.x = f.position[1];
             f_position.y = -f.position[0];
             f_instance.transform.position = transform.position + (Vector3)f_position + placemente_offset;
-            FurniManager.FM.AgregarFurni(furrii, this);
+            FurniManager.FM.AgregarFurni(generated_furni, this);
 
 
 
