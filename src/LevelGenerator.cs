@@ -22,14 +22,14 @@ public class LevelGenerator : MonoBehaviour
 
     public void GenerateRoom()
     {
-        var si = spawner.GenerateRoom();
+        var spawned_room = spawner.GenerateRoom();
 
 
         room_pool.TryGetNextObject(Vector3.zero,Quaternion.identity,out GameObject r);
 
         newGenRoom = r.GetComponent<GeneratedRoom>();
 
-        newGenRoom.InicializarRoom(si, placement_position, size_offset);
+        newGenRoom.InicializarRoom(spawned_room, placement_position, size_offset);
 
         GameManager.GM.GenerationOver();
     }
