@@ -23,9 +23,7 @@ public class UiCorrectScreenScript : SisyphusUiBehavior
 
     public void DoFlow(Action callback)
     {
-        Vector2 startingPosition = new Vector2();
-
-        startingPosition = (Vector2)panel.transform.position;
+        Vector2 startingPosition = panel.transform.position;
 
 
         DOTween.To( () =>  canvasGroup.alpha , (x) => canvasGroup.alpha = x , 1 , fadeDuration);//fading
@@ -37,7 +35,7 @@ public class UiCorrectScreenScript : SisyphusUiBehavior
                 DOTween.To(() => canvasGroup.alpha, (x) => canvasGroup.alpha = x, 0, fadeDuration);//fading
                 panel.transform.DOLocalMoveY(panel.transform.localPosition.y + movementDistance, fadeDuration).OnComplete(() =>
                 {
-                    panel.transform.position = (Vector3)startingPosition;
+                    panel.transform.position = startingPosition;
               
                     callback();  
 
