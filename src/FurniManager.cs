@@ -80,7 +80,7 @@ public class FurniManager : MonoBehaviour
         agarre_offset = furni.transform.position - jugador.position;
     }
 
-    public void PlayerDejodeagarrar()//lo deja en la baldosa mas cercana
+    public void PlayerDejoDeAgarrar()//lo deja en la baldosa mas cercana
     {
         if (agarrado == null) return;
         agarrado.transform.position = Centro(Baldosa(agarrado.transform.position));

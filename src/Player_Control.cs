@@ -32,7 +32,7 @@ public class Player_Control : MonoBehaviour
         }
         if (Input.GetKeyUp(KeyCode.Space)) 
         {
-            FurniManager.FM.PlayerDejodeagarrar();
+            FurniManager.FM.PlayerDejoDeAgarrar();
             catch_trigger.SetActive(false);
             agarrando = false;
            
