@@ -42,7 +42,7 @@ public class JuegoTests
     static Vector3 Jugador => Object.FindObjectsOfType<Player_Control>().Single().transform.position;
 
     [Fact]
-    public void J1_LaPrimeraHabitacionEstaEnElOrigenConCadaMuebleEnSuBaldosa()
+    public void LaPrimeraHabitacionEstaEnElOrigenConCadaMuebleEnSuBaldosa()
     {
         var muebles = Empezar(1).Keys;
         var room = Assert.Single(Object.FindObjectsOfType<GeneratedRoom>());
@@ -62,7 +62,7 @@ public class JuegoTests
     }
 
     [Fact]
-    public void J2_SeMuestraLaCuentaYDespuesSeDesordena()
+    public void SeMuestraLaCuentaYDespuesSeDesordena()
     {
         var antes = Empezar(2);
         Jugar(3.5f);
@@ -77,7 +77,7 @@ public class JuegoTests
     }
 
     [Fact]
-    public void J3_ElJugadorLlevaUnMuebleYLoDejaEnOtraBaldosa()
+    public void ElJugadorLlevaUnMuebleYLoDejaEnOtraBaldosa()
     {
         Empezar(3);
         Jugar(7.5f);
@@ -98,7 +98,7 @@ public class JuegoTests
     }
 
     [Fact]
-    public void J4_ConTodoEnSuLugarSeAbreLaSiguienteHabitacionYLaCamaraLasMuestra()
+    public void ConTodoEnSuLugarSeAbreLaSiguienteHabitacionYLaCamaraLasMuestra()
     {
         var antes = Empezar(4);
         Jugar(7.5f);
@@ -121,7 +121,7 @@ public class JuegoTests
     }
 
     [Fact]
-    public void J4_ConAlgoFueraDeLugarFallaYElJuegoEmpiezaDeNuevo()
+    public void ConAlgoFueraDeLugarFallaYElJuegoEmpiezaDeNuevo()
     {
         Empezar(5);
         var juego = GameManager.GM;
@@ -154,7 +154,7 @@ public class JuegoTests
     }
 
     [Theory, InlineData("CORRECTO"), InlineData("FALLASTE")]
-    public void J5_TestFlowDesdeElInspectorHaceElFlujoDeLaPantalla(string nombre)
+    public void TestFlowDesdeElInspectorHaceElFlujoDeLaPantalla(string nombre)
     {
         Empezar(7);
         var pantalla = Object.FindObjectsOfType<SisyphusUiBehavior>().Single(p => p.gameObject.name == nombre);
